@@ -1,0 +1,29 @@
+namespace Angstysaurus
+{
+    /// <summary>
+    /// One activity's effects on the character's angst, energy and money, plus its chance of a
+    /// named illness.
+    /// </summary>
+    public class Activity
+    {
+        public string name;
+        public int angst;
+        public int energy;
+        public int money;
+        public int sickchance;
+        public string disease;
+
+        /// <summary>
+        /// Arguments map in order to name, angst, energy, money, sickchance and disease.
+        /// </summary>
+        public Activity(string n, int a, int e, int m, int s, string d)
+        {
+            name = n;
+            angst = a;
+            energy = e;
+            money = m;
+            sickchance = s;
+            disease = d;
+        }
+    }
+}
