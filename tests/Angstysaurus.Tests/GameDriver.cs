@@ -43,11 +43,6 @@ namespace Angstysaurus.Tests
             }
         }
 
-        protected void Start()
-        {
-            game.RunOneFrame();
-        }
-
         protected T Get<T>(string field)
         {
             return (T)typeof(Game1).GetField(field, Hidden).GetValue(game);
@@ -56,6 +51,14 @@ namespace Angstysaurus.Tests
         protected void Set(string field, object value)
         {
             typeof(Game1).GetField(field, Hidden).SetValue(game, value);
+        }
+
+        /// <summary>
+        /// The values of several int fields, in the order named.
+        /// </summary>
+        protected int[] Ints(params string[] fields)
+        {
+            return Array.ConvertAll(fields, field => Get<int>(field));
         }
 
         protected int Screen

@@ -28,7 +28,7 @@ namespace Angstysaurus.Tests
 
         public GameTests()
         {
-            Start();
+            game.RunOneFrame();
         }
 
         [Fact]
@@ -112,7 +112,7 @@ namespace Angstysaurus.Tests
             Screen = 2;
             Click(GoX, GoY);
             Assert.Equal(4, Screen);
-            Assert.Equal(new[] { 55, 80, 20 }, new[] { Get<int>("angst"), Get<int>("energy"), Get<int>("money") });
+            Assert.Equal(new[] { 55, 80, 20 }, Ints("angst", "energy", "money"));
             int frames = 1;
             while (Screen == 4 && frames < 1000)
             {
@@ -122,7 +122,7 @@ namespace Angstysaurus.Tests
             Assert.Equal(4 * 201, frames);
             Assert.Equal(6, Screen);
             Assert.Equal(1, Get<int>("day"));
-            Assert.Equal(new[] { 63, 100, 33 }, new[] { Get<int>("angst"), Get<int>("energy"), Get<int>("money") });
+            Assert.Equal(new[] { 63, 100, 33 }, Ints("angst", "energy", "money"));
             Assert.Equal(new[] { "Busking", "Video Games", "Funfair", "Sleep" }, Get<string[]>("yesterday"));
             Assert.Equal(new[] { 1, 1, 0, 0, 0, 0, 0, 0 }, Get<int[]>("jobAmounts"));
             Click(320, 240);
@@ -148,7 +148,7 @@ namespace Angstysaurus.Tests
             Assert.Equal(eventScreen == 9, Get<bool>("hasgirlFriend"));
             Click(320, 240);
             Assert.Equal(4, Screen);
-            Assert.Equal(new[] { angstAfter, energyAfter, moneyAfter }, new[] { Get<int>("angst"), Get<int>("energy"), Get<int>("money") });
+            Assert.Equal(new[] { angstAfter, energyAfter, moneyAfter }, Ints("angst", "energy", "money"));
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace Angstysaurus.Tests
             Set("relationship", relationship);
             PlaySlot(code, new Dice(max => 0));
             Assert.Equal(4, Screen);
-            Assert.Equal(new[] { angstAfter, energyAfter, moneyAfter, relationshipAfter }, new[] { Get<int>("angst"), Get<int>("energy"), Get<int>("money"), Get<int>("relationship") });
+            Assert.Equal(new[] { angstAfter, energyAfter, moneyAfter, relationshipAfter }, Ints("angst", "energy", "money", "relationship"));
         }
 
         [Fact]
@@ -191,7 +191,7 @@ namespace Angstysaurus.Tests
             Assert.Equal(7, Screen);
             Click(320, 240);
             Assert.Equal(0, Screen);
-            Assert.Equal(new[] { 50, 100, 0, 0, 16 }, new[] { Get<int>("angst"), Get<int>("energy"), Get<int>("money"), Get<int>("day"), Get<int>("currentActivity") });
+            Assert.Equal(new[] { 50, 100, 0, 0, 16 }, Ints("angst", "energy", "money", "day", "currentActivity"));
             Assert.False(Get<bool>("hasgirlFriend") || Get<bool>("isSick"));
             Assert.DoesNotContain(true, Get<bool[]>("activityBooked"));
         }
