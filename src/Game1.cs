@@ -536,8 +536,7 @@ namespace Angstysaurus
                         }
                     }
                     // Rolls for illness using the activity's range. An illness already in progress
-                    // ends only once energy is exactly 100, which is checked before energy is
-                    // capped below.
+                    // ends once energy reaches 100, which is checked before energy is capped below.
                     if (!isSick)
                     {
                         if (rand.Next(activity.sickchance) == 3)
@@ -549,7 +548,7 @@ namespace Angstysaurus
                     }
                     else
                     {
-                        if (energy == 100)
+                        if (energy >= 100)
                         {
                             isSick = false;
                         }
@@ -603,9 +602,8 @@ namespace Angstysaurus
             {
                 if (Mouse.GetState().LeftButton == ButtonState.Pressed && previous.LeftButton != ButtonState.Pressed)
                 {
-                    // Resets the game state for a new run. jobAmounts, yesterday and
-                    // activitiesChosen are not reset here, so job counts carry over into the next
-                    // ending.
+                    // Resets the game state for a new run. activitiesChosen is not reset here, as
+                    // a slot's choice is only read once the slot is booked again.
                     day = 0;
                     mood = 0;
                     angst = 50;
@@ -619,6 +617,14 @@ namespace Angstysaurus
                     {
                         activityBooked[i] = false;
                     }
+                    for (int i = 0; i < jobAmounts.Length; i++)
+                    {
+                        jobAmounts[i] = 0;
+                    }
+                    yesterday[0] = "Frolick";
+                    yesterday[1] = "Laugh";
+                    yesterday[2] = "Play";
+                    yesterday[3] = "Abandonned by Parents";
                     currentActivity = 16;
                     screen = 0;
                 }

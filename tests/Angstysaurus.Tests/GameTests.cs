@@ -175,6 +175,21 @@ namespace Angstysaurus.Tests
             Assert.Equal(new[] { angstAfter, energyAfter, moneyAfter, relationshipAfter }, Ints("angst", "energy", "money", "relationship"));
         }
 
+        /// <summary>
+        /// An illness costs 5 angst and 5 energy a slot until a slot leaves energy at 100 or more.
+        /// </summary>
+        [Theory]
+        [InlineData(50, false, 100)]
+        [InlineData(10, true, 80)]
+        public void IllnessEndsOnceEnergyIsFull(int energy, bool sickAfter, int energyAfter)
+        {
+            Set("isSick", true);
+            Set("energy", energy);
+            PlaySlot(16, new Dice(max => 0));
+            Assert.Equal(sickAfter, Get<bool>("isSick"));
+            Assert.Equal(new[] { 63, energyAfter }, Ints("angst", "energy"));
+        }
+
         [Fact]
         public void AngstOfHundredEndsTheGameAndAClickStartsOver()
         {
@@ -187,6 +202,8 @@ namespace Angstysaurus.Tests
             Set("isSick", true);
             Set("currentActivity", 3);
             Set("activityBooked", new[] { false, true, false, false });
+            Set("jobAmounts", new[] { 0, 0, 9, 0, 0, 0, 0, 0 });
+            Set("yesterday", new[] { "Builder", "Builder", "Sleep", "Sleep" });
             Update();
             Assert.Equal(7, Screen);
             Click(320, 240);
@@ -194,6 +211,8 @@ namespace Angstysaurus.Tests
             Assert.Equal(new[] { 50, 100, 0, 0, 16 }, Ints("angst", "energy", "money", "day", "currentActivity"));
             Assert.False(Get<bool>("hasgirlFriend") || Get<bool>("isSick"));
             Assert.DoesNotContain(true, Get<bool[]>("activityBooked"));
+            Assert.Equal(new int[8], Get<int[]>("jobAmounts"));
+            Assert.Equal(new[] { "Frolick", "Laugh", "Play", "Abandonned by Parents" }, Get<string[]>("yesterday"));
         }
 
         [Fact]
