@@ -16,14 +16,14 @@ namespace Angstysaurus
         /// <summary>
         /// Arguments map in order to name, angst, energy, money, sickchance and disease.
         /// </summary>
-        public Activity(string n, int a, int e, int m, int s, string d)
+        public Activity(string name, int angst, int energy, int money, int sickchance, string disease)
         {
-            name = n;
-            angst = a;
-            energy = e;
-            money = m;
-            sickchance = s;
-            disease = d;
+            this.name = name;
+            this.angst = angst;
+            this.energy = energy;
+            this.money = money;
+            this.sickchance = sickchance;
+            this.disease = disease;
         }
     }
 }
