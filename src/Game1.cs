@@ -512,8 +512,7 @@ namespace Angstysaurus
                         {
                             hasgirlFriend = true;
                             relationship = 50;
-                            int currentgirl = rand.Next(5);
-                            girlfriendName = girlNames[currentgirl];
+                            girlfriendName = girlNames[rand.Next(girlNames.Length)];
                             screen = 9;
                         }
                     }
